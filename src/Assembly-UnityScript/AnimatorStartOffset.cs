@@ -1,0 +1,47 @@
+using System;
+
+[Serializable]
+public class AnimatorStartOffset : UnityEngine.MonoBehaviour
+{
+	public UnityEngine.Animator animator;
+
+	public float minDelay;
+
+	public float maxDelay;
+
+	public bool unscaledTime;
+
+	public AnimatorStartOffset()
+	{
+		maxDelay = 1f;
+	}
+
+	public virtual void Awake()
+	{
+		animator.enabled = false;
+	}
+
+	public virtual System.Collections.IEnumerator Start()
+	{
+		UnityEngine.Coroutine coroutine = StartCoroutine_Auto(Wait(UnityEngine.Random.Range(minDelay, maxDelay)));
+		yield return coroutine;
+		animator.enabled = true;
+	}
+
+	public virtual System.Collections.IEnumerator Wait(float time)
+	{
+		float timeRemaining = 0;
+		while (timeRemaining < 1f)
+		{
+			if (unscaledTime)
+			{
+				timeRemaining += UnityEngine.Time.unscaledDeltaTime / time;
+			}
+			else
+			{
+				timeRemaining += UnityEngine.Time.deltaTime / time;
+			}
+			yield return null;
+		}
+	}
+}

@@ -1,0 +1,110 @@
+using System;
+
+[Serializable]
+public class BellBoy : UnityEngine.MonoBehaviour
+{
+	public UnityEngine.NavMeshAgent navMesh;
+
+	public float minWait;
+
+	public float maxWait;
+
+	public float minDistance;
+
+	public float testDistance;
+
+	public UnityEngine.LayerMask layerMask;
+
+	public UnityEngine.Vector3 previousPos;
+
+	public UnityEngine.Animator animator;
+
+	public EnemyDetection detection;
+
+	private bool detected;
+
+	private bool overide;
+
+	private UnityEngine.Transform player;
+
+	public BellBoy()
+	{
+		minWait = 3f;
+		maxWait = 6f;
+		minDistance = 2f;
+		testDistance = 10f;
+	}
+
+	public virtual void AssignDetection(BellBoyManager thisManager)
+	{
+		detection.SetManager(thisManager);
+	}
+
+	public virtual System.Collections.IEnumerator Detected(float waitTime)
+	{
+		if (!detected)
+		{
+			float timeRemaining = 0;
+			detected = true;
+			navMesh.Stop();
+			while (timeRemaining < 1f)
+			{
+				timeRemaining += UnityEngine.Time.deltaTime / waitTime;
+				yield return null;
+			}
+			detected = false;
+			navMesh.Resume();
+		}
+	}
+
+	public virtual void Start()
+	{
+		StartCoroutine_Auto(SetDestination());
+	}
+
+	public virtual System.Collections.IEnumerator SetDestination()
+	{
+		for (; !overide; )
+		{
+			if (!detected)
+			{
+				StartCoroutine_Auto(RandomLocation());
+			}
+			yield return new UnityEngine.WaitForSeconds(UnityEngine.Random.Range(minWait, maxWait));
+		}
+	}
+
+	public virtual System.Collections.IEnumerator RandomLocation()
+	{
+		bool successfulLocation = default(bool);
+		while (!successfulLocation)
+		{
+			UnityEngine.Vector2 randomPoint = UnityEngine.Random.insideUnitCircle * testDistance;
+			UnityEngine.Vector3 thisLocation = new UnityEngine.Vector3(randomPoint.x, (float)0, randomPoint.y);
+			thisLocation = transform.position + thisLocation;
+			if (UnityEngine.Physics.Raycast(thisLocation + new UnityEngine.Vector3((float)0, (float)10, (float)0), UnityEngine.Vector3.down, (float)100, layerMask))
+			{
+				successfulLocation = true;
+				navMesh.destination = thisLocation;
+			}
+			yield return null;
+		}
+	}
+
+	public virtual void Update()
+	{
+		if (overide)
+		{
+			navMesh.destination = player.position;
+		}
+		animator.SetFloat("Speed", UnityEngine.Vector3.Distance(previousPos, transform.position) * 10);
+		previousPos = transform.position;
+	}
+
+	public virtual void OverideTarget(UnityEngine.Transform thisTarget)
+	{
+		player = thisTarget;
+		detection.SetAlertUI();
+		overide = true;
+	}
+}
