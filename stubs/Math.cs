@@ -14,6 +14,7 @@ namespace UnityEngine
 			this.z = z;
 		}
 
+		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 up => new Vector3(0, 1, 0);
 		public static Vector3 down => new Vector3(0, -1, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
@@ -225,7 +226,8 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None, Return, Escape, Space, Alpha1, Alpha2, Alpha4, Alpha6, Alpha8, A, D, E, S, V, W,
-		UpArrow, DownArrow, RightArrow, LeftArrow, RightShift, JoystickButton0, JoystickButton7
+		UpArrow, DownArrow, RightArrow, LeftArrow, RightShift,
+		JoystickButton7, JoystickButton9, Joystick1Button0, Joystick1Button1, Joystick2Button0, Joystick2Button1
 	}
 
 	public enum AvatarIKGoal

@@ -10,6 +10,7 @@ public abstract class SceneTest
 	{
 		Engine.Reset();
 		PlayerPrefs.DeleteAll();
+		UnityEngine.Random.InitState(7);
 	}
 
 	protected static T Add<T>(string name = "GameObject") where T : Component => new GameObject(name).AddComponent<T>();

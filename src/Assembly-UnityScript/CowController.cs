@@ -126,7 +126,7 @@ public class CowController : UnityEngine.MonoBehaviour
 				frontPosition.z = UnityEngine.Mathf.Lerp(0f - buttX, buttX, frontCurve.Evaluate(timeRemaining));
 				front.localPosition = frontPosition;
 				UnityEngine.Vector3 backPosition = back.localPosition;
-				backPosition.z = UnityEngine.Mathf.Lerp(0f - buttX, buttX, frontCurve.Evaluate(timeRemaining));
+				backPosition.z = UnityEngine.Mathf.Lerp(0f - buttX, buttX, backCurve.Evaluate(timeRemaining));
 				back.localPosition = backPosition;
 				yield return null;
 			}
