@@ -68,7 +68,7 @@ namespace UnityEngine
 				var value = field.GetValue(from);
 				if (value is Object o && map.TryGetValue(o, out var mapped))
 					value = mapped;
-				else if (value is IList list)
+				else if (value is IList)
 				{
 					var copy = value is Array array ? (IList)array.Clone() : (IList)Activator.CreateInstance(value.GetType(), value);
 					for (int i = 0; i < copy.Count; i++)

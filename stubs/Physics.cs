@@ -99,7 +99,10 @@ namespace UnityEngine
 				{
 					Collider a = colliders[i], b = colliders[j];
 					Rigidbody bodyA = a.GetComponent<Rigidbody>(), bodyB = b.GetComponent<Rigidbody>();
-					if (!bodyA && !bodyB || !Overlap(a, b) || !now.Add((a, b)) || contacts.Contains((a, b)))
+					if (!bodyA && !bodyB || !Overlap(a, b))
+						continue;
+					now.Add((a, b));
+					if (contacts.Contains((a, b)))
 						continue;
 					if (a.isTrigger || b.isTrigger)
 					{
