@@ -115,7 +115,7 @@ namespace UnityEngine
 					Engine.Send(b.gameObject, "OnCollisionEnter", relative);
 				}
 			foreach (var (a, b) in contacts)
-				if (!now.Contains((a, b)) && (a.isTrigger || b.isTrigger))
+				if (!now.Contains((a, b)) && (a.isTrigger || b.isTrigger) && colliders.Contains(a) && colliders.Contains(b))
 				{
 					Engine.Send(a.gameObject, "OnTriggerExit", b);
 					Engine.Send(b.gameObject, "OnTriggerExit", a);

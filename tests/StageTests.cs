@@ -206,6 +206,20 @@ public class StageTests : SceneTest
 	}
 
 	[Fact]
+	public void ATooLongCowIsAlertedOnce()
+	{
+		Load();
+		var detection = BellBoyAt(0).detection;
+		Engine.Frame();
+		Steer(1, -1, 10);
+		Engine.Run(200);
+		Assert.True(detection.alerted);
+		detection.audioSource.isPlaying = false;
+		Engine.Frame();
+		Assert.False(detection.audioSource.isPlaying);
+	}
+
+	[Fact]
 	public void MooCalmsTheBellBoysAndChaseSendsThemAfterThePlayer()
 	{
 		var cow = Load().cow;

@@ -129,6 +129,10 @@ public class EnemyDetection : UnityEngine.MonoBehaviour
 
 	public virtual void Alert(UnityEngine.Transform player)
 	{
+		if (alerted)
+		{
+			return;
+		}
 		alerted = true;
 		audioSource.clip = alertAudio[UnityEngine.Random.Range(0, alertAudio.Length)];
 		audioSource.Play();
