@@ -80,9 +80,9 @@ public class BellBoy : UnityEngine.MonoBehaviour
 		while (!successfulLocation)
 		{
 			UnityEngine.Vector2 randomPoint = UnityEngine.Random.insideUnitCircle * testDistance;
-			UnityEngine.Vector3 thisLocation = new UnityEngine.Vector3(randomPoint.x, (float)0, randomPoint.y);
+			UnityEngine.Vector3 thisLocation = new UnityEngine.Vector3(randomPoint.x, 0f, randomPoint.y);
 			thisLocation = transform.position + thisLocation;
-			if (UnityEngine.Physics.Raycast(thisLocation + new UnityEngine.Vector3((float)0, (float)10, (float)0), UnityEngine.Vector3.down, (float)100, layerMask))
+			if (UnityEngine.Physics.Raycast(thisLocation + new UnityEngine.Vector3(0f, 10f, 0f), UnityEngine.Vector3.down, 100f, layerMask))
 			{
 				successfulLocation = true;
 				navMesh.destination = thisLocation;

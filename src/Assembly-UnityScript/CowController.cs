@@ -86,7 +86,7 @@ public class CowController : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		transform.position = (player1.transform.position + player2.transform.position) / (float)2;
+		transform.position = (player1.transform.position + player2.transform.position) / 2f;
 		currentDistance = UnityEngine.Vector3.Distance(player1.transform.position, player2.transform.position) + 2;
 		if (player1.velocity.magnitude >= 0.1f)
 		{
@@ -94,7 +94,7 @@ public class CowController : UnityEngine.MonoBehaviour
 		}
 		else
 		{
-			player1Animator.speed = (float)0;
+			player1Animator.speed = 0f;
 		}
 		if (player2.velocity.magnitude >= 0.1f)
 		{
@@ -102,7 +102,7 @@ public class CowController : UnityEngine.MonoBehaviour
 		}
 		else
 		{
-			player2Animator.speed = (float)0;
+			player2Animator.speed = 0f;
 		}
 		if (!release && !springJoint)
 		{
@@ -202,7 +202,7 @@ public class CowController : UnityEngine.MonoBehaviour
 
 	public virtual void OnDrawGizmos()
 	{
-		if ((bool)springJoint)
+		if (springJoint)
 		{
 			if (currentDistance > 5)
 			{

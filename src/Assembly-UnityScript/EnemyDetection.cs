@@ -58,7 +58,7 @@ public class EnemyDetection : UnityEngine.MonoBehaviour
 			detected = true;
 			StartCoroutine_Auto(CheckSpeed(other.transform));
 			StartCoroutine_Auto(CheckLength(other.transform));
-			if (UnityEngine.Random.Range((float)0, 100f) < 50)
+			if (UnityEngine.Random.Range(0f, 100f) < 50)
 			{
 				audioSource.clip = startSuspicion[UnityEngine.Random.Range(0, startSuspicion.Length)];
 				audioSource.Play();
@@ -81,7 +81,7 @@ public class EnemyDetection : UnityEngine.MonoBehaviour
 		if (!detected && !(currentDetectionLevel <= 0) && !alerted)
 		{
 			currentDetectionLevel -= UnityEngine.Time.deltaTime / detectionDecreaseTime;
-			currentDetectionLevel = UnityEngine.Mathf.Clamp(currentDetectionLevel, (float)0, detectionTime);
+			currentDetectionLevel = UnityEngine.Mathf.Clamp(currentDetectionLevel, 0f, detectionTime);
 		}
 		if (!alerted)
 		{

@@ -32,12 +32,12 @@ public class ExplodeCow : MonoBehaviour
             cowFront.GetComponent<Rigidbody>().isKinematic = false;
             cowBack.GetComponent<Rigidbody>().isKinematic = false;
             tare.Play();
-            if ((bool)rosetta) rosetta.transform.parent = null;
+            if (rosetta) rosetta.transform.parent = null;
             for (int i = 0; i < onCollisionAudio.Length; i++)
             {
                 onCollisionAudio[i].canPlaySound = false;
             }
-            if ((bool)rosetta) Destroy(rosetta);
+            if (rosetta) Destroy(rosetta);
             audioSource.clip = audioClip[Random.Range(0, audioClip.Length)];
             audioSource.Play();
             StartCoroutine(cameraManager.ActionZoom());
