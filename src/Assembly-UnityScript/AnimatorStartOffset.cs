@@ -23,8 +23,7 @@ public class AnimatorStartOffset : UnityEngine.MonoBehaviour
 
 	public virtual System.Collections.IEnumerator Start()
 	{
-		UnityEngine.Coroutine coroutine = StartCoroutine_Auto(Wait(UnityEngine.Random.Range(minDelay, maxDelay)));
-		yield return coroutine;
+		yield return StartCoroutine_Auto(Wait(UnityEngine.Random.Range(minDelay, maxDelay)));
 		animator.enabled = true;
 	}
 

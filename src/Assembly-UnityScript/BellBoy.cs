@@ -76,7 +76,7 @@ public class BellBoy : UnityEngine.MonoBehaviour
 
 	public virtual System.Collections.IEnumerator RandomLocation()
 	{
-		bool successfulLocation = default(bool);
+		bool successfulLocation = false;
 		while (!successfulLocation)
 		{
 			UnityEngine.Vector2 randomPoint = UnityEngine.Random.insideUnitCircle * testDistance;

@@ -136,8 +136,8 @@ public class CowController : UnityEngine.MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		float horizontal1 = default(float);
-		float vertical1 = default(float);
+		float horizontal1;
+		float vertical1;
 		if (UnityEngine.Input.GetKey(UnityEngine.KeyCode.W))
 		{
 			vertical1 = 1f;
@@ -162,8 +162,8 @@ public class CowController : UnityEngine.MonoBehaviour
 		{
 			horizontal1 = 0f;
 		}
-		float horizontal2 = default(float);
-		float vertical2 = default(float);
+		float horizontal2;
+		float vertical2;
 		if (UnityEngine.Input.GetKey(UnityEngine.KeyCode.UpArrow))
 		{
 			vertical2 = 1f;

@@ -56,7 +56,7 @@ public class CowLook : UnityEngine.MonoBehaviour
 	{
 		if (!playersHaveSplit)
 		{
-			UnityEngine.Vector3 result = default(UnityEngine.Vector3);
+			UnityEngine.Vector3 result;
 			if (opposite)
 			{
 				result = transform.position - target.position;
@@ -76,8 +76,7 @@ public class CowLook : UnityEngine.MonoBehaviour
 				rotation = UnityEngine.Quaternion.LookRotation(target.position - transform.position, UnityEngine.Vector3.up);
 			}
 			player.rotation = rotation;
-			UnityEngine.Vector3 position = UnityEngine.Vector3.Lerp(transform.position, target.position, splitDistance);
-			cowBone.position = position;
+			cowBone.position = UnityEngine.Vector3.Lerp(transform.position, target.position, splitDistance);
 			if (UnityEngine.Input.GetKeyDown(mooKey) || UnityEngine.Input.GetKeyDown(mooKeyAlt) || (keyboardMode && UnityEngine.Input.GetKeyDown(mooKeyKeyboard)))
 			{
 				StartCoroutine_Auto(Moo());

@@ -27,8 +27,8 @@ public class ExplodeCow : MonoBehaviour
             used = true;
             player1.gameObject.SetActive(false);
             player2.gameObject.SetActive(false);
-            var magnum = Instantiate(magnumRagdoll, player1.position, player1.rotation);
-            var magnum2 = Instantiate(magnumRagdoll, player2.position, player2.rotation);
+            Instantiate(magnumRagdoll, player1.position, player1.rotation);
+            Instantiate(magnumRagdoll, player2.position, player2.rotation);
             cowFront.GetComponent<Rigidbody>().isKinematic = false;
             cowBack.GetComponent<Rigidbody>().isKinematic = false;
             tare.Play();

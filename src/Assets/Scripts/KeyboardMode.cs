@@ -22,7 +22,7 @@ public class KeyboardMode : MonoBehaviour
 
     public virtual void SetKeyboardMode()
     {
-        int tempMode = default(int);
+        int tempMode = 0;
         if (keyboardToggle.isOn)
             tempMode = 1;
         PlayerPrefs.SetInt("KeyboardMode", tempMode);

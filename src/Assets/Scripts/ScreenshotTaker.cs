@@ -39,10 +39,7 @@ public class ScreenshotTaker : MonoBehaviour
         var cursorSetting = Cursor.visible;
         Cursor.visible = false;
         yield return null;
-        int increment = default(int);
-        increment = PlayerPrefs.GetInt("ScreenshotNumber");
-        string screenshotName = "/Screenshot" + increment.ToString() + ".png";
-        string picturesPath = null;
+        int increment = PlayerPrefs.GetInt("ScreenshotNumber");
 
         //Windows/Mac
         Application.CaptureScreenshot("Screenshots/Screenshot" + increment.ToString() + ".png", (int) scale);

@@ -13,8 +13,7 @@ public class StartAudio : MonoBehaviour
         int startNum = PlayerPrefs.GetInt("AudioStart"); //retrieve the stored value
         audioSource.clip = audioClip[startNum]; //play the stored clip in the soundLoop list
         audioSource.Play(); //Audio plays
-        int myInteger;
-        myInteger = default(int); //Used to store and retrieve PlayerPref value
+        int myInteger; //Used to store and retrieve PlayerPref value
         //Plays next song in PlayerPref key if it is not the last in the list
         if (startNum == audioClip.Length - 1)
             myInteger = 0;
