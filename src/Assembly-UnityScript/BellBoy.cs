@@ -64,7 +64,7 @@ public class BellBoy : UnityEngine.MonoBehaviour
 
 	public virtual System.Collections.IEnumerator SetDestination()
 	{
-		for (; !overide; )
+		while (!overide)
 		{
 			if (!detected)
 			{

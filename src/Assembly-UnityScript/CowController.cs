@@ -116,17 +116,17 @@ public class CowController : UnityEngine.MonoBehaviour
 
 	public virtual System.Collections.IEnumerator MoveButts()
 	{
-		for (; ; )
+		while (true)
 		{
 			float timeRemaining = 0;
 			while (timeRemaining < 1f)
 			{
 				timeRemaining += smoothSpeed * UnityEngine.Time.deltaTime;
 				UnityEngine.Vector3 frontPosition = front.localPosition;
-				frontPosition.z = UnityEngine.Mathf.Lerp(0f - buttX, buttX, frontCurve.Evaluate(timeRemaining));
+				frontPosition.z = UnityEngine.Mathf.Lerp(-buttX, buttX, frontCurve.Evaluate(timeRemaining));
 				front.localPosition = frontPosition;
 				UnityEngine.Vector3 backPosition = back.localPosition;
-				backPosition.z = UnityEngine.Mathf.Lerp(0f - buttX, buttX, backCurve.Evaluate(timeRemaining));
+				backPosition.z = UnityEngine.Mathf.Lerp(-buttX, buttX, backCurve.Evaluate(timeRemaining));
 				back.localPosition = backPosition;
 				yield return null;
 			}

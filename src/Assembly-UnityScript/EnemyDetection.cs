@@ -78,7 +78,7 @@ public class EnemyDetection : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (!detected && !(currentDetectionLevel <= 0) && !alerted)
+		if (!detected && currentDetectionLevel > 0 && !alerted)
 		{
 			currentDetectionLevel -= UnityEngine.Time.deltaTime / detectionDecreaseTime;
 			currentDetectionLevel = UnityEngine.Mathf.Clamp(currentDetectionLevel, 0f, detectionTime);
@@ -94,10 +94,10 @@ public class EnemyDetection : UnityEngine.MonoBehaviour
 		enemyIK.ActivateIK(player);
 		while (detected)
 		{
-			if (!(player.GetComponent<PlayerCowHolder>().cowController.currentDistance <= thisCowIsTooLong))
+			if (player.GetComponent<PlayerCowHolder>().cowController.currentDistance > thisCowIsTooLong)
 			{
 				currentDetectionLevel += UnityEngine.Time.deltaTime / 2;
-				if (!(currentDetectionLevel <= detectionTime))
+				if (currentDetectionLevel > detectionTime)
 				{
 					Alert(player);
 				}
@@ -113,11 +113,11 @@ public class EnemyDetection : UnityEngine.MonoBehaviour
 		enemyIK.ActivateIK(player);
 		while (detected)
 		{
-			if (!(UnityEngine.Vector3.Distance(player.position, previousPos) <= speedCheck))
+			if (UnityEngine.Vector3.Distance(player.position, previousPos) > speedCheck)
 			{
 				currentDetectionLevel += UnityEngine.Time.deltaTime * 2;
 				previousPos = player.position;
-				if (!(currentDetectionLevel <= detectionTime))
+				if (currentDetectionLevel > detectionTime)
 				{
 					Alert(player);
 				}

@@ -13,7 +13,7 @@ public class Vase : MonoBehaviour
 	{
 		//If collision force is too low, ignore resistance
 		if (!broken)
-		if (!(collision.relativeVelocity.magnitude <= 2))
+		if (collision.relativeVelocity.magnitude > 2)
         {
 			//Destroy pot
 			Break ();
