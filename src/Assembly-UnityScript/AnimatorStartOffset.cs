@@ -29,16 +29,16 @@ public class AnimatorStartOffset : UnityEngine.MonoBehaviour
 
 	public virtual System.Collections.IEnumerator Wait(float time)
 	{
-		float timeRemaining = 0;
-		while (timeRemaining < 1f)
+		float progress = 0;
+		while (progress < 1f)
 		{
 			if (unscaledTime)
 			{
-				timeRemaining += UnityEngine.Time.unscaledDeltaTime / time;
+				progress += UnityEngine.Time.unscaledDeltaTime / time;
 			}
 			else
 			{
-				timeRemaining += UnityEngine.Time.deltaTime / time;
+				progress += UnityEngine.Time.deltaTime / time;
 			}
 			yield return null;
 		}

@@ -44,12 +44,12 @@ public class BellBoy : UnityEngine.MonoBehaviour
 	{
 		if (!detected)
 		{
-			float timeRemaining = 0;
+			float progress = 0;
 			detected = true;
 			navMesh.Stop();
-			while (timeRemaining < 1f)
+			while (progress < 1f)
 			{
-				timeRemaining += UnityEngine.Time.deltaTime / waitTime;
+				progress += UnityEngine.Time.deltaTime / waitTime;
 				yield return null;
 			}
 			detected = false;

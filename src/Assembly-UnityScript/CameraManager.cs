@@ -42,11 +42,11 @@ public class CameraManager : UnityEngine.MonoBehaviour
 		actionZoom = true;
 		UnityEngine.Vector3 startPoint = transform.position;
 		UnityEngine.Vector3 endPoint = transform.position + transform.forward * zoomSpeed;
-		float timeRemaining = 0;
-		while (timeRemaining < 1f)
+		float progress = 0;
+		while (progress < 1f)
 		{
-			timeRemaining += UnityEngine.Time.deltaTime / zoomTime;
-			transform.position = UnityEngine.Vector3.Lerp(startPoint, endPoint, zoomCurve.Evaluate(timeRemaining));
+			progress += UnityEngine.Time.deltaTime / zoomTime;
+			transform.position = UnityEngine.Vector3.Lerp(startPoint, endPoint, zoomCurve.Evaluate(progress));
 			yield return null;
 		}
 	}

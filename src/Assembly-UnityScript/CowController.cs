@@ -118,15 +118,15 @@ public class CowController : UnityEngine.MonoBehaviour
 	{
 		while (true)
 		{
-			float timeRemaining = 0;
-			while (timeRemaining < 1f)
+			float progress = 0;
+			while (progress < 1f)
 			{
-				timeRemaining += smoothSpeed * UnityEngine.Time.deltaTime;
+				progress += smoothSpeed * UnityEngine.Time.deltaTime;
 				UnityEngine.Vector3 frontPosition = front.localPosition;
-				frontPosition.z = UnityEngine.Mathf.Lerp(-buttX, buttX, frontCurve.Evaluate(timeRemaining));
+				frontPosition.z = UnityEngine.Mathf.Lerp(-buttX, buttX, frontCurve.Evaluate(progress));
 				front.localPosition = frontPosition;
 				UnityEngine.Vector3 backPosition = back.localPosition;
-				backPosition.z = UnityEngine.Mathf.Lerp(-buttX, buttX, backCurve.Evaluate(timeRemaining));
+				backPosition.z = UnityEngine.Mathf.Lerp(-buttX, buttX, backCurve.Evaluate(progress));
 				back.localPosition = backPosition;
 				yield return null;
 			}

@@ -56,16 +56,16 @@ public class CowLook : UnityEngine.MonoBehaviour
 	{
 		if (!playersHaveSplit)
 		{
-			UnityEngine.Vector3 result;
+			UnityEngine.Vector3 lookDirection;
 			if (opposite)
 			{
-				result = transform.position - target.position;
+				lookDirection = transform.position - target.position;
 			}
 			else
 			{
-				result = target.position - transform.position;
+				lookDirection = target.position - transform.position;
 			}
-			UnityEngine.Quaternion rotation = UnityEngine.Quaternion.LookRotation(result, UnityEngine.Vector3.up);
+			UnityEngine.Quaternion rotation = UnityEngine.Quaternion.LookRotation(lookDirection, UnityEngine.Vector3.up);
 			transform.rotation = rotation;
 			if (playerDirection)
 			{

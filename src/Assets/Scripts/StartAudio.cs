@@ -13,12 +13,12 @@ public class StartAudio : MonoBehaviour
         int startNum = PlayerPrefs.GetInt("AudioStart"); //retrieve the stored value
         audioSource.clip = audioClip[startNum]; //play the stored clip in the soundLoop list
         audioSource.Play(); //Audio plays
-        int myInteger; //Used to store and retrieve PlayerPref value
+        int nextNum; //Used to store and retrieve PlayerPref value
         //Plays next song in PlayerPref key if it is not the last in the list
         if (startNum == audioClip.Length - 1)
-            myInteger = 0;
+            nextNum = 0;
         else
-            myInteger = startNum + 1;
-        PlayerPrefs.SetInt("AudioStart", myInteger);
+            nextNum = startNum + 1;
+        PlayerPrefs.SetInt("AudioStart", nextNum);
     }
 }
